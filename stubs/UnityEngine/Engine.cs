@@ -166,8 +166,7 @@ namespace UnityEngine {
 		}
 
 		private static IEnumerable<MonoBehaviour> Running () {
-			return objects.ToArray ().Where (o => o.activeSelf)
-				.SelectMany (o => o.components.OfType<MonoBehaviour> ().ToArray ())
+			return objects.ToArray ().SelectMany (o => o.components.OfType<MonoBehaviour> ().ToArray ())
 				.Where (b => b.enabled && b.gameObject.activeSelf);
 		}
 
