@@ -101,7 +101,7 @@ namespace UnityEngine {
 
 		public Vector3 localEulerAngles {
 			get { return angles; }
-			set { angles = new Vector3 (Wrap (value.x), Wrap (value.y), Wrap (value.z)); }
+			set { angles = Wrap (value); }
 		}
 
 		public Vector3 position {
@@ -110,13 +110,17 @@ namespace UnityEngine {
 		}
 
 		public Vector3 eulerAngles {
-			get { return parent == null ? angles : new Vector3 (Wrap (parent.eulerAngles.x + angles.x), Wrap (parent.eulerAngles.y + angles.y), Wrap (parent.eulerAngles.z + angles.z)); }
+			get { return parent == null ? angles : Wrap (parent.eulerAngles + angles); }
 			set { localEulerAngles = parent == null ? value : value - parent.eulerAngles; }
 		}
 
 		public Quaternion rotation {
 			get { return new Quaternion { euler = eulerAngles }; }
 			set { eulerAngles = value.euler; }
+		}
+
+		private static Vector3 Wrap (Vector3 angles) {
+			return new Vector3 (Wrap (angles.x), Wrap (angles.y), Wrap (angles.z));
 		}
 
 		private static float Wrap (float angle) {
