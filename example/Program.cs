@@ -39,9 +39,12 @@ public static class Program {
 				Frames (Seconds (words [1]), none, none);
 				break;
 			case "crash":
-				Scenes.player?.SendMessage ("OnCollisionEnter", new Collision ());
-				if (Scenes.obstacle != null) {
-					Scenes.player.SendMessage ("OnTriggerEnter", Scenes.obstacle);
+				// The player's craft is the one that flies; a scene's collider is what it meets.
+				GameObject player = Host.objects.FirstOrDefault (o => o.GetComponent<FlyerMovement> () != null || o.GetComponent<PlayerMovement> () != null);
+				Collider obstacle = Host.objects.Select (o => o.GetComponent<Collider> ()).FirstOrDefault (c => c != null);
+				player?.SendMessage ("OnCollisionEnter", new Collision ());
+				if (player != null && obstacle != null) {
+					player.SendMessage ("OnTriggerEnter", obstacle);
 				}
 				Frames (1, none, none);
 				break;

@@ -21,10 +21,6 @@ public static class Scenes {
 	};
 	private static GameObject[] templates;
 
-	/// <summary>The craft that contacts reach, and in the rig scene the collider it meets.</summary>
-	public static GameObject player;
-	public static Collider obstacle;
-
 	public static void Start () {
 		templates = new GameObject[7];
 		string[] names = { "Terrain", "FarTerrain", "Hill01", "Hill02", "Hill03", "Hill04", "Hill05" };
@@ -57,7 +53,6 @@ public static class Scenes {
 		menu.flyerMaterial = materials [0];
 		menu.flyerColor = flyerColor;
 		Make<Animator> ("MenuFlyer").gameObject.AddComponent<FlyerMainMenu> ();
-		player = null;
 	}
 
 	private static void Level1 () {
@@ -103,8 +98,6 @@ public static class Scenes {
 		camera.gameObject.AddComponent<CameraStabilizer> ();
 		Make<BombRotate> ("Bomb1", -20, 10, 300).rotateRight = true;
 		Make<BombRotate> ("Bomb2", 20, 10, 600);
-		player = flyer.gameObject;
-		obstacle = null;
 	}
 
 	private static void Final () {
@@ -135,7 +128,6 @@ public static class Scenes {
 		final.Leaves3 = leaves [2];
 		final.Leaves4 = leaves [3];
 		final.Leaves5 = leaves [4];
-		player = null;
 	}
 
 	/// <summary>PlayerMovement's rig: the craft and its camera inside the rig, and a rock ahead.</summary>
@@ -146,7 +138,6 @@ public static class Scenes {
 		GameObject camera = new GameObject ("RigCamera");
 		camera.transform.parent = rig.transform;
 		camera.transform.localPosition = new Vector3 (0, 1.4f, -11);
-		obstacle = Make<Collider> ("Rock", 0, 20, 100);
-		player = rig.gameObject;
+		Make<Collider> ("Rock", 0, 20, 100);
 	}
 }
