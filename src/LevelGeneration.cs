@@ -69,23 +69,23 @@ public class LevelGeneration : MonoBehaviour {
 			switch (Random.Range (rand1, rand2)) {
 			case 1:
 				objHill [i] = Instantiate (Hill01, new Vector3 (Random.Range (-hillRange, hillRange), 0, i * objectFrequency), 
-				                               Hill01.transform.rotation) as GameObject;
+				                               Hill01.transform.rotation);
 					break;
 			case 2:
 				objHill [i] = Instantiate (Hill02, new Vector3 (Random.Range (-hillRange, hillRange), 0, i * objectFrequency), 
-				                               Hill02.transform.rotation) as GameObject;
+				                               Hill02.transform.rotation);
 					break;
 			case 3:
 				objHill [i] = Instantiate (Hill03, new Vector3 (Random.Range (-hillRange, hillRange), 0, i * objectFrequency), 
-				                               Hill03.transform.rotation) as GameObject;
+				                               Hill03.transform.rotation);
 					break;
 			case 4:
 				objHill [i] = Instantiate (Hill04, new Vector3 (Random.Range (-hillRange, hillRange), 0, i * objectFrequency), 
-				                               Hill04.transform.rotation) as GameObject;
+				                               Hill04.transform.rotation);
 					break;
 			case 5:
 				objHill [i] = Instantiate (Hill05, new Vector3 (Random.Range (-hillRange, hillRange), 0, i * objectFrequency), 
-				                               Hill05.transform.rotation) as GameObject;
+				                               Hill05.transform.rotation);
 					break;
 			}
 
