@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, each on the example's own scenes and driven by its commands.
+/// One test a job of the game, each on the example's own scenes and driven by its commands.
 /// </summary>
 public class JobTests {
 	private static readonly Material ship = Scenes.materials [0];
